@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Calretro.Game.UI
+{
+    /// <summary>
+    /// Looked up by UIMain under "Pause". It defines no behaviour of its own.
+    /// </summary>
+    public class UIPause : MonoBehaviour {
+
+        public UIPause()
+        {
+            
+        }
+
+        void Start () {
+	
+	    }
+
+        void Update () {
+	
+	    }
+    }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using Calretro.Game.Car.Guns.Bullet;
+
+namespace Calretro.Game
+{
+    /// <summary>
+    /// Base for hittable objects. The three OnHit overloads do nothing unless a subclass overrides
+    /// them.
+    /// </summary>
+    public class UnitBase : MonoBehaviour {
+
+        protected Transform tme;
+
+        public UnitBase()
+        {
+            
+        }
+
+        public virtual void OnHit(Calretro.Game.Car.Guns.Bullet.Type type)
+        {
+            
+        }
+
+        public virtual void OnHit(Vector3 force, Calretro.Game.Car.Guns.Bullet.Type type)
+        {
+            
+        }
+
+        public virtual void OnHit(Vector3 direction, float force, Calretro.Game.Car.Guns.Bullet.Type type)
+        {
+            
+        }
+        
+        /// <summary>
+        /// Caches the transform. Subclasses overriding Awake must call base.Awake, or tme stays
+        /// null.
+        /// </summary>
+        public virtual void Awake()
+        {
+            tme = transform;
+        }
+
+    }
+}
