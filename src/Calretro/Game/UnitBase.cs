@@ -1,5 +1,5 @@
 using UnityEngine;
-using Calretro.Game.Car.Guns.Bullet;
+using Calretro.Game.Car.Guns;
 
 namespace Calretro.Game
 {
@@ -16,12 +16,12 @@ namespace Calretro.Game
             
         }
 
-        public virtual void OnHit(Calretro.Game.Car.Guns.Bullet.Type type)
+        public virtual void OnHit(Calretro.Game.Car.Guns.Bullet.Type type = Calretro.Game.Car.Guns.Bullet.Type.normal)
         {
             
         }
 
-        public virtual void OnHit(Vector3 force, Calretro.Game.Car.Guns.Bullet.Type type)
+        public virtual void OnHit(Vector3 force, Calretro.Game.Car.Guns.Bullet.Type type = Calretro.Game.Car.Guns.Bullet.Type.normal)
         {
             
         }

@@ -307,9 +307,8 @@ namespace Calretro.Game.Car {
                     wheelRR.Update();
                 }
 
-                // liveTime is set once to Time.time at entry, so this depends on the moment the
-                // state started, not on elapsed time.
-                if(!isAv && liveTime >= 3) {
+                // The 3 s achievement is asked for once the car has lived 3 s in this state.
+                if(!isAv && Time.time - liveTime >= 3) {
                     SocialCenterManager.instance.Av3t();
                 }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Calretro.Game;
+using GooglePlayGames;
 
 namespace Calretro.Game.SocialCenter
 {
@@ -19,11 +20,13 @@ namespace Calretro.Game.SocialCenter
             // Calls are ignored until authentication is set or when no id is given.
             if (!isAuthenticate || id == null)
                 return;
+            PlayGamesPlatform.Instance.ShowLeaderboardUI(id);
         }
         public void SetResultToLeaderboard(string id, long value, System.Action<bool> evtSuccess)
         {
             if (!isAuthenticate || id == null)
                 return;
+            PlayGamesPlatform.Instance.ReportScore(value, id, evtSuccess);
         }
 
         /// <summary>
@@ -43,11 +46,13 @@ namespace Calretro.Game.SocialCenter
         {
             if (!isAuthenticate)
                 return;
+            PlayGamesPlatform.Instance.ShowAchievementsUI();
         }
         private void UnlockAchievements(string id, System.Action<bool> evtSuccess)
         {
             if (!isAuthenticate)
                 return;
+            PlayGamesPlatform.Instance.ReportProgress(id, 100.0, evtSuccess);
         }
         public void Awake()
         {
@@ -66,6 +71,11 @@ namespace Calretro.Game.SocialCenter
         public IEnumerator Start()
         {
             isStarted = false;
+            PlayGamesPlatform.Activate();
+            PlayGamesPlatform.Instance.Authenticate((bool success) => {
+                isAuthenticate = success;
+                isStarted = true;
+            });
             // Waits three seconds after Start and then loads the main menu, so this object has to
             // live in the scene that loads first.
             yield return new WaitForSeconds(3.0f);

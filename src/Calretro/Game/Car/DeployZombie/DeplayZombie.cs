@@ -73,8 +73,8 @@ namespace Calretro.Game.Car.DeployZombie {
         public IEnumerator Start() {
             yield return new WaitForSeconds(1f);//оставить так, нужно обождать, пока не будут созданы все остальные обьекты в сцене, wait for comlite all unity func 'Start'
 
-            PuttRandomly[] allPutts = FindObjectsOfType<PuttRandomly>();
-            SimplePlacer[] allSimple = FindObjectsOfType<SimplePlacer>();
+            PuttRandomly.PuttRandomly[] allPutts = FindObjectsOfType<PuttRandomly.PuttRandomly>();
+            SimplePlacer.SimplePlacer[] allSimple = FindObjectsOfType<SimplePlacer.SimplePlacer>();
             bool waitMore;
             do {
                 waitMore = false;

@@ -17,6 +17,7 @@ namespace Calretro.Game.UI.MenuMain.Shop
 
         public void OnShow()
         {
+            OnPricesRefresh();
             anim.SetBool("show", true);
         }
 

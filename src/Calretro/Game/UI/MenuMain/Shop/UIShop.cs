@@ -287,7 +287,7 @@ namespace Calretro.Game.UI.MenuMain.Shop
 
         public void BHeatsinkClick()
         {
-            Game.Preferences.PreferencesManager.instance.UnlockHeatsink();
+            Game.Preferences.PreferencesManager.instance.UnlockHeatsink(this);
             transform.parent.parent.parent.parent.GetComponent<UIShop>().OnPricesRefresh();
             StartCoroutine(BuyShow());
             // The shop refresh above may already have updated this row; checking again makes sure

@@ -16,16 +16,16 @@ namespace Calretro.Game.UI.MenuMain.Start
 
         public void OnShow()
         {
-
+            SocialCenterManager.instance.ShowLeaderboard(SocialCenterManager.ln(levelName));
         }
 
         /// <summary>
-        /// The button starts disabled.
+        /// The button starts disabled until the social service has started.
         /// </summary>
         public void Start()
         {
             GetComponent<Button>().interactable = false;
-            GetComponent<Button>().interactable = false;
+            StartCoroutine(WaitForStarted());
         }
 
 

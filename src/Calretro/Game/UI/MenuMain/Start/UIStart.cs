@@ -29,6 +29,7 @@ namespace Calretro.Game.UI.MenuMain.Start
 
         public void OnShowChartbootsVideo()
         {
+            AdvertChartboost.instance.ShowVideo(EventSawVideo, EventCancelVideo);
         }
 
         /// <summary>
@@ -39,6 +40,7 @@ namespace Calretro.Game.UI.MenuMain.Start
         {
             freeC = transform.FindChild("B_FreeC").gameObject;
             freeC.GetComponent<Button>().interactable = false;
+            AdvertChartboost.instance.CacheVideo(EventLoadOk, EventLoadCancel);
         }
 
         IEnumerator TryAgainCatchVideo()
