@@ -86,6 +86,14 @@ namespace Tests
             return Get<UnityEngine.UI.Button>(path).interactable;
         }
 
+        /// <summary>Runs frames until the condition holds, for at most that many seconds.</summary>
+        protected static bool WaitUntil(Func<bool> condition, float seconds)
+        {
+            for (int i = Mathf.RoundToInt(seconds * Engine.FPS); i > 0 && !condition(); i--)
+                Engine.Frame();
+            return condition();
+        }
+
         protected int Count(string printedLine)
         {
             return printed.ToString().Split('\n').Count(l => l.Contains(printedLine));
