@@ -40,10 +40,17 @@ namespace Example
 
         static void Tap(string path, TextWriter output)
         {
-            Engine.Frame(); // a touch lands in a frame, after that frame's Start calls
+            if (Pressable(path, output) == null) return;
+            Engine.Frame(); // the touch lands in the next frame, after that frame's Start calls
+            Button b = Pressable(path, output);
+            if (b != null) try { b.onClick.Invoke(); } catch (Exception e) { Engine.Errors.Add(e); Debug.LogException(e); } // logged, as Unity does
+        }
+
+        static Button Pressable(string path, TextWriter output)
+        {
             Button b = Find<Button>(path, output);
             if (b != null && !b.interactable) output.WriteLine("disabled: " + path);
-            else if (b != null) try { b.onClick.Invoke(); } catch (Exception e) { Engine.Errors.Add(e); Debug.LogException(e); } // logged, as Unity does
+            return b != null && b.interactable ? b : null;
         }
 
         static T Find<T>(string path, TextWriter output) where T : Component

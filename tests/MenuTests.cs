@@ -90,6 +90,21 @@ namespace Tests
         }
 
         [Fact]
+        public void BadCommandsAreAnsweredWithOneLineAndChangeNothing()
+        {
+            Prefs.coinsCount = 50;
+            Restart();
+            ToMenu();
+            float time = Time.time;
+            Assert.Equal("no active object: Menu/Nowhere\n", Do("tap Menu/Nowhere").Replace("\r", ""));
+            Assert.Equal("disabled: Menu/Menu_Start/Levels/List/2/B_Unlock\n", Do("tap Menu/Menu_Start/Levels/List/2/B_Unlock").Replace("\r", ""));
+            Assert.Single(Do("jump 3").Trim().Split('\n'));
+            Assert.Single(Do("wait soon").Trim().Split('\n'));
+            Assert.Equal(time, Time.time);
+            Assert.Equal(50, Prefs.coinsCount);
+        }
+
+        [Fact]
         public void StoreButtonOpensItsAddress()
         {
             ToMenu();

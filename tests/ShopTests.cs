@@ -63,7 +63,7 @@ namespace Tests
         public void BuyingAnItemPaysAndSavesItsCapacity()
         {
             OpenShop(100);
-            Do("tap Menu/Shop/b_items", "tap " + Items + "2/b_buy");
+            Do("tap Menu/Shop/b_items", "wait 0.1", "tap " + Items + "2/b_buy");
             Assert.Equal(20, Prefs.coinsCount);
             Assert.Equal(0.5f, Prefs.iIncluded);
             Assert.True(Active(Items + "2/got_it"));
@@ -74,7 +74,7 @@ namespace Tests
         public void BuyingTheHeatSinkPaysItsPrice()
         {
             OpenShop(100);
-            Do("tap Menu/Shop/b_items", "tap " + Items + "heatsink/b_buy");
+            Do("tap Menu/Shop/b_items", "wait 0.1", "tap " + Items + "heatsink/b_buy");
             Assert.Equal(40, Prefs.coinsCount);
             Assert.True(Prefs.isUnlockHeadsink);
             Assert.True(Active(Items + "heatsink/got_it"));

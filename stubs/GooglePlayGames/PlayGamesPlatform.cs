@@ -6,24 +6,17 @@ namespace GooglePlayGames;
 public class PlayGamesPlatform
 {
     public static PlayGamesPlatform Instance { get; } = new();
-    private bool authenticated;
 
     private static void Print(string what, Action<bool> callback = null)
     {
         Console.WriteLine("PlayGames " + what);
         callback?.Invoke(true);
     }
-    public static PlayGamesPlatform Activate()
-    {
-        Print("activated");
-        return Instance;
-    }
+    public static void Activate() => Print("activated");
     public void Authenticate(Action<bool> callback)
     {
-        authenticated = true;
         Print("signed in", callback);
     }
-    public bool IsAuthenticated() => authenticated;
     public void ReportProgress(string achievementId, double progress, Action<bool> callback) =>
         Print((progress >= 100 ? "unlock " : "progress " + progress + " ") + achievementId, callback);
     public void ReportScore(long score, string leaderboardId, Action<bool> callback) =>

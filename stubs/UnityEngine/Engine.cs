@@ -300,10 +300,7 @@ namespace UnityEngine {
     public static class Time {
         public static float time => (float)Engine.cur;
         public static float deltaTime => Engine.dt;
-        public static float fixedDeltaTime => 0.02f;
-        public static float fixedTime => (float)(Engine.fixedSteps * 0.02);
         public static float timeScale = 1;
-        public static int frameCount => Engine.frames;
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -351,10 +348,6 @@ namespace UnityEngine {
         public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string s ? int.Parse(s, Inv) : defaultValue;
         public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", Inv));
         public static float GetFloat(string key, float defaultValue = 0) => Get(key, 'f') is string s ? float.Parse(s, Inv) : defaultValue;
-        public static void SetString(string key, string value) => Set(key, 's', value);
-        public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
-        public static bool HasKey(string key) => D.ContainsKey(key);
-        public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
         public static void DeleteAll() { D.Clear(); Save(); }
         public static void Save() {
             if (d == null) return;
@@ -372,7 +365,6 @@ namespace UnityEngine {
 
     public static class Debug {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine(message);
         public static void LogException(Exception exception) => Console.Error.WriteLine(exception);
     }

@@ -10,7 +10,6 @@ namespace UnityEngine {
         internal bool dead;
         string _name;
         public virtual string name { get => _name; set => _name = value; }
-        public int GetInstanceID() => id;
 
         public static bool operator ==(Object a, Object b) {
             bool an = a is null || a.dead, bn = b is null || b.dead;
@@ -21,7 +20,6 @@ namespace UnityEngine {
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.Kill(obj);
         public static void DontDestroyOnLoad(Object obj) {
             var g = obj as GameObject ?? (obj as Component)?.go;
             if (g != null) g.transform.root.gameObject.keep = true;
@@ -121,7 +119,6 @@ namespace UnityEngine {
             return null;
         }
         public static GameObject FindWithTag(string tag) => Engine.Active().Find(g => g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public class Component : Object {
@@ -153,7 +150,6 @@ namespace UnityEngine {
     public class MonoBehaviour : Behaviour {
         internal bool awoken, isOn, started;
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCo(this, routine);
-        public void StopAllCoroutines() => Engine.StopCo(this);
     }
 
     public class Transform : Component, IEnumerable {
@@ -172,7 +168,6 @@ namespace UnityEngine {
             set => localRotation = p == null ? value : Quaternion.Inverse(p.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => p == null ? localScale : Vector3.Scale(p.lossyScale, localScale);
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
@@ -213,16 +208,10 @@ namespace UnityEngine {
         }
 
         public void Translate(Vector3 translation) => position += rotation * translation;
-        public void Rotate(Vector3 eulerAngles) => localRotation = localRotation * Quaternion.Euler(eulerAngles);
-        public void LookAt(Vector3 worldPosition) {
-            var d = worldPosition - position;
-            if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
-        }
         public Vector3 TransformPoint(Vector3 v) {
             v = localPosition + localRotation * Vector3.Scale(localScale, v);
             return p == null ? v : p.TransformPoint(v);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformPoint(Vector3 v) {
             if (p != null) v = p.InverseTransformPoint(v);
             v = Quaternion.Inverse(localRotation) * (v - localPosition);

@@ -47,9 +47,8 @@ namespace UnityEngine {
     public class Rigidbody : Component {
         public Vector3 velocity, angularVelocity, centerOfMass;
         public float mass = 1;
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
         public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void AddForce(Vector3 force) => velocity += force / mass * Time.fixedDeltaTime;
 
         internal void Move(float dt) {
             var tr = transform;
