@@ -21,7 +21,6 @@ namespace UnityEngine {
 
     public class AudioSource : Behaviour {
         public float volume = 1;
-        public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Pause() => isPlaying = false;
@@ -34,9 +33,6 @@ namespace UnityEngine {
 
     public class ParticleSystem : Component {
         public bool enableEmission = true;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public enum LightShadows { None, Hard, Soft }
@@ -45,15 +41,7 @@ namespace UnityEngine {
         public LightShadows shadows;
     }
 
-    public class Camera : Behaviour {
-        public static Camera main {
-            get {
-                foreach (var g in Engine.Active())
-                    if (g.tag == "MainCamera" && g.GetComponent(typeof(Camera)) is Camera c && c.enabled) return c;
-                return null;
-            }
-        }
-    }
+    public class Camera : Behaviour { }
 
     public static class Gizmos {
         public static Color color = Color.white;

@@ -71,18 +71,8 @@ namespace UnityEngine {
             self = value;
             Engine.Changed(this, was);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public Component AddComponent(Type type) {
-            if (type == typeof(RectTransform)) {
-                if (transform is RectTransform) return transform;
-                var o = transform; var n = new RectTransform { localPosition = o.localPosition, localRotation = o.localRotation, localScale = o.localScale, p = o.p };
-                n.kids.AddRange(o.kids);
-                foreach (var k in n.kids) k.p = n;
-                if (o.p != null) o.p.kids[o.p.kids.IndexOf(o)] = n;
-                comps[0] = transform = n; o.dead = true; n.go = this;
-                return n;
-            }
             var c = (Component)Activator.CreateInstance(type, true);
             Engine.Attach(c, this);
             if (c is MonoBehaviour m && !Engine.building && activeInHierarchy) Engine.WakeOne(m);
@@ -92,21 +82,11 @@ namespace UnityEngine {
 
         public Component GetComponent(Type t) { foreach (var c in comps) if (t.IsInstanceOfType(c)) return c; return null; }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public T[] GetComponents<T>() => comps.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
         internal void Collect(List<GameObject> l, bool all) {
             if (!all && !self) return;
             l.Add(this);
             foreach (var k in transform.kids) k.go.Collect(l, all);
         }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
-            var l = new List<T>();
-            var gs = new List<GameObject>();
-            if (includeInactive || activeInHierarchy) Collect(gs, includeInactive);
-            foreach (var g in gs) foreach (var c in g.comps) if (c is T t) l.Add(t);
-            return l.ToArray();
-        }
-        public T GetComponentInChildren<T>() { var a = GetComponentsInChildren<T>(); return a.Length > 0 ? a[0] : default; }
-
         public static GameObject Find(string path) {
             path = path.TrimStart('/');
             int s = path.IndexOf('/');
@@ -127,14 +107,9 @@ namespace UnityEngine {
         public Transform transform => go.transform;
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public Component GetComponent(Type t) => go.GetComponent(t);
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponents<T>() => go.GetComponents<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
-        public Collider collider => GetComponent<Collider>();
         public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
         internal virtual void Copied() { }
     }
@@ -167,7 +142,6 @@ namespace UnityEngine {
             get => p == null ? localRotation : p.rotation * localRotation;
             set => localRotation = p == null ? value : Quaternion.Inverse(p.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => p == null ? localScale : Vector3.Scale(p.lossyScale, localScale);
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
@@ -236,5 +210,4 @@ namespace UnityEngine {
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 }
