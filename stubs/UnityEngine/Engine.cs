@@ -357,7 +357,7 @@ namespace UnityEngine {
         }
     }
 
-    public static partial class Input {
+    public static class Input {
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0;
         public static void SetAxis(string name, float value) => axes[name] = value;
