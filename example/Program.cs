@@ -67,6 +67,8 @@ namespace Example
                 Print(root.transform, root.name, output);
         }
 
+        static string Xyz(Vector3 v) => FormattableString.Invariant($"({v.x:0.##}, {v.y:0.##}, {v.z:0.##})");
+
         static void Print(Transform t, string path, TextWriter output)
         {
             if (!t.gameObject.activeSelf) return;
@@ -74,9 +76,10 @@ namespace Example
             Button b = t.GetComponent<Button>();
             Animator a = t.GetComponent<Animator>();
             string on = a != null ? string.Join(",", Array.FindAll(Bools, a.GetBool)) : "";
-            Vector3 p = t.position;
+            ScrollRect moves = t.parent != null ? t.parent.GetComponent<ScrollRect>() : null; // a swipe moves its content
             output.WriteLine(path + (text != null ? " \"" + text.text + "\"" : "") + (b != null && !b.interactable ? " [disabled]" : "")
-                + (on != "" ? " {" + on + "}" : "") + (t.parent == null ? FormattableString.Invariant($" at ({p.x:0.##}, {p.y:0.##}, {p.z:0.##})") : ""));
+                + (on != "" ? " {" + on + "}" : "") + (t.parent == null || (moves != null && moves.content == t) ? " at " + Xyz(t.position) : "")
+                + (t.localScale != Vector3.one ? " scale " + Xyz(t.localScale) : ""));
             foreach (Transform c in t)
                 Print(c, path + "/" + c.name, output);
         }
