@@ -28,8 +28,8 @@ public class UIFade : MonoBehaviour
     }
 
     /// <summary>
-    /// The callback runs once, when layer 0 reaches state "On". It is then cleared so a new fade
-    /// can be requested.
+    /// The callback runs once, when layer 0 reaches state "On". It is cleared first, so the
+    /// callback may request a new fade.
     /// </summary>
     public void Update()
     {
@@ -37,8 +37,9 @@ public class UIFade : MonoBehaviour
         {
             if (anim.GetCurrentAnimatorStateInfo(0).IsName("On"))
             {
-                eventOut();
+                Action callback = eventOut;
                 eventOut = null;
+                callback();
             }
         }
     }

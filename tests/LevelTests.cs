@@ -173,8 +173,9 @@ namespace Tests
             Assert.True(WaitUntil(() => Car.IsDie, 12));
             Do("wait 0.05");
             Assert.NotNull(Object.FindObjectOfType<CameraShake>());
-            Do("wait 0.3");
             Assert.NotEqual(15f, Find("Main Camera").transform.position.y);
+            Do("wait 0.3");
+            Assert.Equal(15f, Find("Main Camera").transform.position.y, 3);
             Assert.False(Active("Car/car"));
             Assert.False(Active("UI/Gameover"));
             Do("wait 0.8");

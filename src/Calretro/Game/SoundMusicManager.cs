@@ -149,7 +149,9 @@ namespace Calretro.Game
                 currentVolumeTime = Mathf.Clamp(currentVolumeTime + Time.deltaTime / sensitivity, 0.0f, 1.0f);
                 yield return true;
             }
-            volumeDir = VolumeDirection.done;
+            // A fade-down asked for during the fade-up is kept for StIsUP.
+            if (volumeDir == VolumeDirection.up)
+                volumeDir = VolumeDirection.done;
         }
         private IEnumerator<bool> StTurnDown()
         {
@@ -165,7 +167,9 @@ namespace Calretro.Game
                 yield return true;
             }
 
-            volumeDir = VolumeDirection.done;
+            // A fade-up asked for during the fade-down is kept for StIsDown.
+            if (volumeDir == VolumeDirection.down)
+                volumeDir = VolumeDirection.done;
             currentVolumeTime = 0.0f;
             // Paused, not stopped, so a later fade-up carries on from the same point in the track.
             music.Pause();

@@ -307,9 +307,10 @@ namespace Calretro.Game.Car {
                     wheelRR.Update();
                 }
 
-                // The 3 s achievement is asked for once the car has lived 3 s in this state.
+                // The 3 s achievement is asked for once, when the car has lived 3 s in this state.
                 if(!isAv && Time.time - liveTime >= 3) {
                     SocialCenterManager.instance.Av3t();
+                    isAv = true;
                 }
 
                 yield return true;

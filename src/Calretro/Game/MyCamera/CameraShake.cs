@@ -9,6 +9,9 @@ namespace Calretro.Game.MyCamera {
         Transform mainCamera;
 
         float xDegres, yDegres;
+        // The height offset of the last frame: CameraMove keeps the camera's height, so it is
+        // taken off again before the next one, and the shake's last frame adds none.
+        float lastOffsetY;
 
         /// <summary>
         /// Each enable restarts the shake for maxTimeActive seconds, so shaking again means
@@ -35,9 +38,11 @@ namespace Calretro.Game.MyCamera {
             xDegres += 2500 * Time.deltaTime * shakeScale;
             yDegres += 4000 * Time.deltaTime * shakeScale;
             Vector3 newCameraPos = mainCamera.position;          
-            // Each sine lies in [-1, 1], so the camera moves at most 0.15 units per axis each
-            // frame.
-            newCameraPos += new Vector3(Mathf.Sin(Mathf.Deg2Rad*xDegres), Mathf.Sin(Mathf.Deg2Rad*yDegres))*0.15f;
+            newCameraPos.y -= lastOffsetY;
+            // Each sine lies in [-1, 1], so the camera is off by at most 0.15 units per axis.
+            Vector3 offset = currentTimeActive > 0 ? new Vector3(Mathf.Sin(Mathf.Deg2Rad*xDegres), Mathf.Sin(Mathf.Deg2Rad*yDegres))*0.15f : Vector3.zero;
+            lastOffsetY = offset.y;
+            newCameraPos += offset;
             mainCamera.position = newCameraPos;
         }
     }

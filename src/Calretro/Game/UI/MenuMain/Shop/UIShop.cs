@@ -296,6 +296,12 @@ namespace Calretro.Game.UI.MenuMain.Shop
         }
         public void OnCheckPrices()
         {
+            // If called before Awake, the row stays as Awake leaves it; Start shows it later.
+            if (bBuy == null)
+            {
+                return;
+            }
+
             if (Game.Preferences.PreferencesManager.instance.isUnlockHeadsink)
             {
                 bBuy.gameObject.SetActive(false);
@@ -303,11 +309,6 @@ namespace Calretro.Game.UI.MenuMain.Shop
             }
             else
             {
-                if (bBuy == null)
-                {
-                    return;
-                }
-
                 if (price <= Game.Preferences.PreferencesManager.instance.coinsCount)
                 {
                     bBuy.gameObject.SetActive(true);
