@@ -48,7 +48,7 @@ namespace Example
             UIStart s = start.GetComponent<UIStart>();
             Btn(start, "B_Shop", s.OnShopClick);
             Btn(start, "B_Options", s.OnOptionsClick);
-            Btn(start, "B_FreeC", s.OnShowChartbootsVideo);
+            Btn(start, "B_FreeC", s.OnShowChartboostVideo);
             GameObject levels = Ui(start, "Levels", typeof(ScrollRect));
             Ui(levels, "Anchor");
             GameObject list = Ui(levels, "List", typeof(UILevelsChange));

@@ -27,7 +27,7 @@ namespace Calretro.Game.UI.MenuMain.Start
 
         }
 
-        public void OnShowChartbootsVideo()
+        public void OnShowChartboostVideo()
         {
             AdvertChartboost.instance.ShowVideo(EventSawVideo, EventCancelVideo);
         }
@@ -43,7 +43,7 @@ namespace Calretro.Game.UI.MenuMain.Start
             AdvertChartboost.instance.CacheVideo(EventLoadOk, EventLoadCancel);
         }
 
-        IEnumerator TryAgainCatchVideo()
+        IEnumerator TryAgainCacheVideo()
         {
             yield return new WaitForSeconds(1);
             AdvertChartboost.instance.CacheVideo(EventLoadOk, EventLoadCancel);
@@ -60,7 +60,7 @@ namespace Calretro.Game.UI.MenuMain.Start
         /// </summary>
         private void EventLoadCancel(AdvertChartboost ac)
         {
-            StartCoroutine(TryAgainCatchVideo());
+            StartCoroutine(TryAgainCacheVideo());
         }
 
         /// <summary>
