@@ -75,7 +75,7 @@ namespace Calretro.Game.Car {
         GunManager guns;
         SoundsHit soundHits;       
 
-        float stackTime;
+        float stuckTime;
         bool isKillTrigger;
 
         Transform carMesh;
@@ -91,15 +91,15 @@ namespace Calretro.Game.Car {
         /// Reading this has a side effect: each read while slower than 3 adds deltaTime, and more
         /// than 3 seconds in a row counts as stuck. Read it only once per frame.
         /// </summary>
-        bool isStack {
+        bool isStuck {
             get {
                 if(rigidbody.velocity.magnitude < 3f) {
-                    stackTime += Time.deltaTime;
-                    if(stackTime > 3f) {
+                    stuckTime += Time.deltaTime;
+                    if(stuckTime > 3f) {
                         return true;
                     }
                 } else {
-                    stackTime = 0;
+                    stuckTime = 0;
                 }
                 return false;
             }            
@@ -177,14 +177,14 @@ namespace Calretro.Game.Car {
 
             // Circumference (2·22/7·radius) times rpm times 60/1000 gives km/h when radius is in
             // metres; for example radius 0.5 at 300 rpm gives about 56.6, which rounds to 57.
-            float rpmWL = 2f * 22f / 7f * wheelFL.WheelColli.radius * wheelFL.WheelColli.rpm * 60 / 1000;
-            float rpmWR = 2f * 22f / 7f * wheelFR.WheelColli.radius * wheelFR.WheelColli.rpm * 60 / 1000;
+            float speedWL = 2f * 22f / 7f * wheelFL.WheelColli.radius * wheelFL.WheelColli.rpm * 60 / 1000;
+            float speedWR = 2f * 22f / 7f * wheelFR.WheelColli.radius * wheelFR.WheelColli.rpm * 60 / 1000;
 
-            rpmWL = Mathf.Round(rpmWL);
-            rpmWR = Mathf.Round(rpmWR);
+            speedWL = Mathf.Round(speedWL);
+            speedWR = Mathf.Round(speedWR);
 
             // Speed is the mean of the two front wheels only.
-            CurrentSpeed = (rpmWL + rpmWR) / 2f;
+            CurrentSpeed = (speedWL + speedWR) / 2f;
 
             TiltCar();
         }
@@ -224,7 +224,7 @@ namespace Calretro.Game.Car {
         }
 
         /// <summary>
-        /// hideCar false keeps the car mesh and wheels visible (the stuck case) and stacks the gun
+        /// hideCar false keeps the car mesh and wheels visible (the stuck case) and stops the gun
         /// instead of hiding it.
         /// </summary>
         void TurnOffMe(bool hideCar = true) {
@@ -244,7 +244,7 @@ namespace Calretro.Game.Car {
                 if(hideCar) {
                     guns.HideGun();
                 } else {
-                    guns.StackGun();
+                    guns.StopGun();
                 }
             }
 
@@ -276,12 +276,12 @@ namespace Calretro.Game.Car {
                     states.SetState(StDestroy);
                     break;
                 }
-                if(isStack) {
-                    states.SetState(StStack);
+                if(isStuck) {
+                    states.SetState(StStuck);
                     break;
                 }
                 if(isKillTrigger) {
-                    states.SetState(StKillTirgger);
+                    states.SetState(StKillTrigger);
                     break;
                 }
                 if(colliDestroy.IsHitCrash) {
@@ -334,14 +334,14 @@ namespace Calretro.Game.Car {
             states.SetState(StDestroyDefinitively);
         }
 
-        IEnumerator<bool> StKillTirgger() {
+        IEnumerator<bool> StKillTrigger() {
             TurnOffMe();
             StartCoroutine(ShowGameOver());
             yield return true;     // delay
             states.SetState(StDestroyDefinitively);
         }
 
-        IEnumerator<bool> StStack() {
+        IEnumerator<bool> StStuck() {
             TurnOffMe(false);
             StartCoroutine(ShowGameOver());
             yield return true;     // delay

@@ -35,7 +35,7 @@ namespace Calretro.Game.Car.Guns {
         /// <summary>
         /// The gun stays in view but stops firing.
         /// </summary>
-        public void StackGun() {
+        public void StopGun() {
             if(currentGun != null) {
                 currentGun.enabled = false;
             }
