@@ -9,7 +9,7 @@ namespace Calretro.Game
     /// </summary>
     public class UnitBase : MonoBehaviour {
 
-        protected Transform tme;
+        protected Transform cachedTransform;
 
         public UnitBase()
         {
@@ -32,12 +32,12 @@ namespace Calretro.Game
         }
         
         /// <summary>
-        /// Caches the transform. Subclasses overriding Awake must call base.Awake, or tme stays
-        /// null.
+        /// Caches the transform. Subclasses overriding Awake must call base.Awake, or
+        /// cachedTransform stays null.
         /// </summary>
         public virtual void Awake()
         {
-            tme = transform;
+            cachedTransform = transform;
         }
 
     }

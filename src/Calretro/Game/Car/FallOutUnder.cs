@@ -34,20 +34,20 @@ namespace Calretro.Game.Car {
                 if(Physics.Raycast(sideLeft.Instance.position, Vector3.down, out hit, RAY_SIDE_EMIT_DISTANCE, Layers.MASK_ENVIRONMENT_EMIT)) {
                     // Emission is started only when no effect is running, so moving onto a
                     // different surface keeps the old effect until the ray misses.
-                    if(sideLeft.CurrentEmiter == null || !sideLeft.CurrentEmiter.enableEmission) {
-                        sideLeft.EmissiOn(hit.transform.GetComponent<StaticEmit>().emitName);
+                    if(sideLeft.CurrentEmitter == null || !sideLeft.CurrentEmitter.enableEmission) {
+                        sideLeft.EmissionOn(hit.transform.GetComponent<StaticEmit>().emitName);
                     }
-                } else if(sideLeft.CurrentEmiter != null && sideLeft.CurrentEmiter.enableEmission) {
+                } else if(sideLeft.CurrentEmitter != null && sideLeft.CurrentEmitter.enableEmission) {
                     sideLeft.TurnOff();
                 }
             }
 
             if(sideRight.Instance) {
                 if(Physics.Raycast(sideRight.Instance.position, Vector3.down, out hit, RAY_SIDE_EMIT_DISTANCE, Layers.MASK_ENVIRONMENT_EMIT)) {
-                    if(sideRight.CurrentEmiter == null || !sideRight.CurrentEmiter.enableEmission) {
-                        sideRight.EmissiOn(hit.transform.GetComponent<StaticEmit>().emitName);
+                    if(sideRight.CurrentEmitter == null || !sideRight.CurrentEmitter.enableEmission) {
+                        sideRight.EmissionOn(hit.transform.GetComponent<StaticEmit>().emitName);
                     }
-                } else if(sideRight.CurrentEmiter != null && sideRight.CurrentEmiter.enableEmission) {
+                } else if(sideRight.CurrentEmitter != null && sideRight.CurrentEmitter.enableEmission) {
                     sideRight.TurnOff();
                 }
             }
@@ -55,7 +55,7 @@ namespace Calretro.Game.Car {
     }
 
     class Side {
-        public ParticleSystem CurrentEmiter {
+        public ParticleSystem CurrentEmitter {
             get;
             private set;
         }
@@ -86,19 +86,19 @@ namespace Calretro.Game.Car {
         /// <summary>
         /// Unknown names are ignored and the current emitter is kept.
         /// </summary>
-        public void EmissiOn(string name) {
+        public void EmissionOn(string name) {
             ParticleSystem cur;
             if(!elements.TryGetValue(name, out cur)) {
                 return;
             }
-            CurrentEmiter = cur;
-            CurrentEmiter.enableEmission = true;
+            CurrentEmitter = cur;
+            CurrentEmitter.enableEmission = true;
         }
 
         public void TurnOff() {
-            if(CurrentEmiter) {
-                CurrentEmiter.enableEmission = false;
-                CurrentEmiter = null;
+            if(CurrentEmitter) {
+                CurrentEmitter.enableEmission = false;
+                CurrentEmitter = null;
             }
         }
     }

@@ -8,7 +8,7 @@ namespace Calretro.Game.MyCamera {
         float currentTimeActive;
         Transform mainCamera;
 
-        float xDegres, yDegres;
+        float xDegrees, yDegrees;
         // The height offset of the last frame: CameraMove keeps the camera's height, so it is
         // taken off again before the next one, and the shake's last frame adds none.
         float lastOffsetY;
@@ -35,12 +35,12 @@ namespace Calretro.Game.MyCamera {
 
             // The two axes use different angular rates (2500 and 4000 degrees per second), so the
             // motion does not retrace one straight line.
-            xDegres += 2500 * Time.deltaTime * shakeScale;
-            yDegres += 4000 * Time.deltaTime * shakeScale;
+            xDegrees += 2500 * Time.deltaTime * shakeScale;
+            yDegrees += 4000 * Time.deltaTime * shakeScale;
             Vector3 newCameraPos = mainCamera.position;          
             newCameraPos.y -= lastOffsetY;
             // Each sine lies in [-1, 1], so the camera is off by at most 0.15 units per axis.
-            Vector3 offset = currentTimeActive > 0 ? new Vector3(Mathf.Sin(Mathf.Deg2Rad*xDegres), Mathf.Sin(Mathf.Deg2Rad*yDegres))*0.15f : Vector3.zero;
+            Vector3 offset = currentTimeActive > 0 ? new Vector3(Mathf.Sin(Mathf.Deg2Rad*xDegrees), Mathf.Sin(Mathf.Deg2Rad*yDegrees))*0.15f : Vector3.zero;
             lastOffsetY = offset.y;
             newCameraPos += offset;
             mainCamera.position = newCameraPos;

@@ -43,13 +43,13 @@ namespace Calretro.Game.Car.Guns {
             Vector3 moveV = direction * (speed * Time.deltaTime);
             Vector3 lineRayL = RAY_LEFT * direction;
             lineRayL.Normalize();
-            Vector3 origin0 = lineRayL * radius;
+            Vector3 originLeft = lineRayL * radius;
             Vector3 lineRayR = RAY_RIGHT * direction;
             lineRayR.Normalize();
-            Vector3 origin45 = lineRayR * radius;
-            origin0 += pos; origin45 += pos;
-            if(Physics.Raycast(origin0, direction, out hitInfo, 99999f, Layers.MASK_ENEMY | Layers.MASK_ENVIRONMENT_CRASH | Layers.MASK_ENVIRONMENT_STATIC) ||
-                Physics.Raycast(origin45, direction, out hitInfo, 99999f, Layers.MASK_ENEMY | Layers.MASK_ENVIRONMENT_CRASH | Layers.MASK_ENVIRONMENT_STATIC)) {
+            Vector3 originRight = lineRayR * radius;
+            originLeft += pos; originRight += pos;
+            if(Physics.Raycast(originLeft, direction, out hitInfo, 99999f, Layers.MASK_ENEMY | Layers.MASK_ENVIRONMENT_CRASH | Layers.MASK_ENVIRONMENT_STATIC) ||
+                Physics.Raycast(originRight, direction, out hitInfo, 99999f, Layers.MASK_ENEMY | Layers.MASK_ENVIRONMENT_CRASH | Layers.MASK_ENVIRONMENT_STATIC)) {
                 Vector3 p = hitInfo.point;
                 p.y = 0; pos.y = 0;
                 // A hit counts only within 1.4 times this step's travel distance, measured on the
