@@ -210,7 +210,7 @@ namespace Calretro.Game.Car {
 
                 UIMain.instance.GunUIShow();
             } else {
-                UIMain.instance.GuiUIActive = false;
+                UIMain.instance.GunUIActive = false;
             }
         }
 

@@ -12,7 +12,7 @@ namespace Calretro.Game.UI
 
         private Text txt;
         private float time;
-        private GameObject failCoins;
+        private GameObject fallCoins;
 
         /// <summary>
         /// The label refreshes at most every 0.1 s.
@@ -35,7 +35,7 @@ namespace Calretro.Game.UI
         public void Awake()
         {
             txt = transform.FindChild("frame/counter_coins").GetComponent<Text>();
-            failCoins = transform.FindChild("frame/t_coins/fallcoin").gameObject;
+            fallCoins = transform.FindChild("frame/t_coins/fallcoin").gameObject;
         }
 
         private int lastValue;
@@ -57,7 +57,7 @@ namespace Calretro.Game.UI
                 WriteTxt();
                 int currentCount = PreferencesManager.instance.coinsCount;
                 int dq = currentCount - lastValue;
-                if (dq < 0) StartCoroutine(FailCoinsShow());
+                if (dq < 0) StartCoroutine(FallCoinsShow());
 
                 lastValue = currentCount;
             }
@@ -69,11 +69,11 @@ namespace Calretro.Game.UI
             time = NextTime;
         }
 
-        IEnumerator FailCoinsShow()
+        IEnumerator FallCoinsShow()
         {
-            failCoins.SetActive(true);
+            fallCoins.SetActive(true);
             yield return new WaitForSeconds(1);
-            failCoins.SetActive(false);
+            fallCoins.SetActive(false);
         }
         
         

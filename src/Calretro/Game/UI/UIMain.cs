@@ -15,9 +15,7 @@ namespace Calretro.Game.UI
     public class UIMain : MonoBehaviour
     {
 
-        private static UIMain intst = null;
-
-        public static UIMain instance { get { return intst; } private set { intst = value; } }
+        public static UIMain instance { get; private set; }
 
         private UIHitsCount hitsCount;
         private UICoinsCount coinsCount;
@@ -102,12 +100,12 @@ namespace Calretro.Game.UI
             ammo.AmmoCount = val;
         }
 
-        public void SetOverheadValue(float val)
+        public void SetOverheatValue(float val)
         {
             overheat.valueBar = val;
         }
 
-        public void ResetOverhead(float timeToReset)
+        public void ResetOverheat(float timeToReset)
         {
             overheat.Reset(timeToReset);
         }
@@ -116,7 +114,7 @@ namespace Calretro.Game.UI
         /// Reads true only when both ammo and overheat are active. Setting it toggles both
         /// together.
         /// </summary>
-        public bool GuiUIActive
+        public bool GunUIActive
         {
             get
             {
@@ -131,7 +129,7 @@ namespace Calretro.Game.UI
 
         public void GunUIShow()
         {
-            GuiUIActive = true;
+            GunUIActive = true;
             ammo.GetComponent<Animator>().SetBool("show", true);
             overheat.GetComponent<Animator>().SetBool("show", true);
         }
@@ -141,7 +139,7 @@ namespace Calretro.Game.UI
         /// </summary>
         public void GunUIHide()
         {
-            if (!GuiUIActive) return;
+            if (!GunUIActive) return;
             StartCoroutine(GunUIHideWait());
         }
 
@@ -160,7 +158,7 @@ namespace Calretro.Game.UI
                 if (anim.GetCurrentAnimatorStateInfo(0).IsName("Ammo_off")) break;
                 yield return new WaitForSeconds(0.2f);
             }
-            GuiUIActive = false;
+            GunUIActive = false;
 
         }
     }

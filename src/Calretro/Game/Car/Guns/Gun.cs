@@ -45,7 +45,7 @@ namespace Calretro.Game.Car.Guns {
         /// </summary>
         public void Start() {
             OnCompleteAmmo();
-            UIMain.instance.SetOverheadValue(1);
+            UIMain.instance.SetOverheatValue(1);
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace Calretro.Game.Car.Guns {
             }
             if(heat > 0) {
                 heat = Mathf.Max(0, heat - coolSpeed * Time.deltaTime);
-                UIMain.instance.SetOverheadValue(1 - heat);
+                UIMain.instance.SetOverheatValue(1 - heat);
             }
             if(ammo <= 0 || Time.time < nextShot) {
                 return;
@@ -81,9 +81,9 @@ namespace Calretro.Game.Car.Guns {
             if(heat >= 1) {
                 heat = 0;
                 coolEnd = Time.time + coolDown;
-                UIMain.instance.ResetOverhead(coolDown);
+                UIMain.instance.ResetOverheat(coolDown);
             } else {
-                UIMain.instance.SetOverheadValue(1 - heat);
+                UIMain.instance.SetOverheatValue(1 - heat);
             }
         }
 
