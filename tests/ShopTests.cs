@@ -76,7 +76,7 @@ namespace Tests
             OpenShop(100);
             Do("tap Menu/Shop/b_items", "wait 0.1", "tap " + Items + "heatsink/b_buy");
             Assert.Equal(40, Prefs.coinsCount);
-            Assert.True(Prefs.isUnlockHeadsink);
+            Assert.True(Prefs.isUnlockHeatsink);
             Assert.True(Active(Items + "heatsink/got_it"));
             Assert.False(Active(Items + "heatsink/b_buy"));
         }

@@ -68,7 +68,7 @@ namespace Calretro.Game.Preferences
         public bool isAv100c { get { return GetBool("av_100c", false); } set { SetBool("av_100c", value); } }
         public bool isAv300c { get { return GetBool("av_300c", false); } set { SetBool("av_300c", value); } }
 
-        public bool isUnlockHeadsink
+        public bool isUnlockHeatsink
         {
             get { return GetBool("heatsink", false); }
         }
@@ -83,7 +83,7 @@ namespace Calretro.Game.Preferences
             PlayerPrefs.SetInt("best_" + level, count);
         }
 
-        public void UnlocG(UIGun gun)
+        public void UnlockG(UIGun gun)
         {
             coinsCount -= gun.price;
             SetBool("gun_" + gun.name, true);

@@ -33,11 +33,11 @@ namespace Calretro.Game.SocialCenter
         /// Maps a level name to its leaderboard id; any other name gives null, which
         /// ShowLeaderboard and SetResultToLeaderboard then ignore.
         /// </summary>
-        public static string ln(string n)
+        public static string LeaderboardId(string levelName)
         {
-            if (n == "level_desert")
+            if (levelName == "level_desert")
                 return "LEADERBOARD_ID_DESERT";
-            if (n == "level_port")
+            if (levelName == "level_port")
                 return "LEADERBOARD_ID_PORT";
 
             return null;

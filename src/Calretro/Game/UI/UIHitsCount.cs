@@ -55,7 +55,7 @@ namespace Calretro.Game.UI
         public void OnSaveMaxHitCount()
         {
             if (saveBestHitCount)
-                SocialCenterManager.instance.SetResultToLeaderboard(SocialCenterManager.ln(Application.loadedLevelName), hitCountCurrent, (bool success) => { });
+                SocialCenterManager.instance.SetResultToLeaderboard(SocialCenterManager.LeaderboardId(Application.loadedLevelName), hitCountCurrent, (bool success) => { });
         }
 
         public void OnZoom()

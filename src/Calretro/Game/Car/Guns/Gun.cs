@@ -77,7 +77,7 @@ namespace Calretro.Game.Car.Guns {
 
             nextShot = Time.time + fireRate;
             UIMain.instance.SetAmmoCount(--ammo);
-            heat += PreferencesManager.instance.isUnlockHeadsink ? heatPerShot * 0.5f : heatPerShot;
+            heat += PreferencesManager.instance.isUnlockHeatsink ? heatPerShot * 0.5f : heatPerShot;
             if(heat >= 1) {
                 heat = 0;
                 coolEnd = Time.time + coolDown;

@@ -114,7 +114,7 @@ namespace Calretro.Game.UI.MenuMain.Shop
         /// </summary>
         public void BClick()
         {
-            Game.Preferences.PreferencesManager.instance.UnlocG(this);
+            Game.Preferences.PreferencesManager.instance.UnlockG(this);
             // The shop is four levels up from the row, one level less than from the attach button.
             transform.parent.parent.parent.parent.GetComponent<UIShop>().OnPricesRefresh();
 
@@ -302,7 +302,7 @@ namespace Calretro.Game.UI.MenuMain.Shop
                 return;
             }
 
-            if (Game.Preferences.PreferencesManager.instance.isUnlockHeadsink)
+            if (Game.Preferences.PreferencesManager.instance.isUnlockHeatsink)
             {
                 bBuy.gameObject.SetActive(false);
                 gotIt.SetActive(true);

@@ -16,7 +16,7 @@ namespace Calretro.Game.UI.MenuMain.Start
 
         public void OnShow()
         {
-            SocialCenterManager.instance.ShowLeaderboard(SocialCenterManager.ln(levelName));
+            SocialCenterManager.instance.ShowLeaderboard(SocialCenterManager.LeaderboardId(levelName));
         }
 
         /// <summary>
