@@ -16,17 +16,17 @@ namespace Calretro.Game
             
         }
 
-        public virtual void OnHit(Calretro.Game.Car.Guns.Bullet.Type type = Calretro.Game.Car.Guns.Bullet.Type.normal)
+        public virtual void OnHit(Bullet.Type type = Bullet.Type.normal)
         {
             
         }
 
-        public virtual void OnHit(Vector3 force, Calretro.Game.Car.Guns.Bullet.Type type = Calretro.Game.Car.Guns.Bullet.Type.normal)
+        public virtual void OnHit(Vector3 force, Bullet.Type type = Bullet.Type.normal)
         {
             
         }
 
-        public virtual void OnHit(Vector3 direction, float force, Calretro.Game.Car.Guns.Bullet.Type type)
+        public virtual void OnHit(Vector3 direction, float force, Bullet.Type type)
         {
             
         }

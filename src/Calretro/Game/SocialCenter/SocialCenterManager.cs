@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Calretro.Game;
 using GooglePlayGames;
+using Calretro.Game.Preferences;
 
 namespace Calretro.Game.SocialCenter
 {
@@ -89,13 +90,13 @@ namespace Calretro.Game.SocialCenter
         /// </summary>
         public void Av100z()
         {
-            if (Calretro.Game.Preferences.PreferencesManager.instance.isAv100z == false)
+            if (PreferencesManager.instance.isAv100z == false)
             {
-                if (Calretro.Game.Preferences.PreferencesManager.instance.allHitCount >= 100)
+                if (PreferencesManager.instance.allHitCount >= 100)
                 {
                     UnlockAchievements("ACHIEVEMENT_ID_100Z",
                         (bool success) => {
-                            Calretro.Game.Preferences.PreferencesManager.instance.isAv100z = success;
+                            PreferencesManager.instance.isAv100z = success;
                         });
                 }
             }
@@ -106,49 +107,49 @@ namespace Calretro.Game.SocialCenter
         /// </summary>
         public void Av3t()
         {
-            if (Calretro.Game.Preferences.PreferencesManager.instance.isAv3t == false)
+            if (PreferencesManager.instance.isAv3t == false)
             {
                 UnlockAchievements("ACHIEVEMENT_ID_3T",
                     (bool success) => {
-                        Calretro.Game.Preferences.PreferencesManager.instance.isAv3t = success;
+                        PreferencesManager.instance.isAv3t = success;
                     });
             }
         }
         public void Av100c()             
         {                                
-            if (Calretro.Game.Preferences.PreferencesManager.instance.isAv100c == false)
+            if (PreferencesManager.instance.isAv100c == false)
             {
-                if (Calretro.Game.Preferences.PreferencesManager.instance.coinsCount >= 100)
+                if (PreferencesManager.instance.coinsCount >= 100)
                 {
                     UnlockAchievements("ACHIEVEMENT_ID_100C",
                         (bool success) => {
-                            Calretro.Game.Preferences.PreferencesManager.instance.isAv100c = success;
+                            PreferencesManager.instance.isAv100c = success;
                         });
                 }
             }
         }
         public void Av500z()
         {
-            if (Calretro.Game.Preferences.PreferencesManager.instance.isAv500z == false)
+            if (PreferencesManager.instance.isAv500z == false)
             {
-                if (Calretro.Game.Preferences.PreferencesManager.instance.allHitCount >= 500)
+                if (PreferencesManager.instance.allHitCount >= 500)
                 {
                     UnlockAchievements("ACHIEVEMENT_ID_500Z",
                         (bool success) => {
-                            Calretro.Game.Preferences.PreferencesManager.instance.isAv500z = success;
+                            PreferencesManager.instance.isAv500z = success;
                         });
                 }
             }
         }
         public void Av300c()
         {
-            if (Calretro.Game.Preferences.PreferencesManager.instance.isAv300c == false)
+            if (PreferencesManager.instance.isAv300c == false)
             {
-                if (Calretro.Game.Preferences.PreferencesManager.instance.coinsCount >= 300)
+                if (PreferencesManager.instance.coinsCount >= 300)
                 {
                     UnlockAchievements("ACHIEVEMENT_ID_300C",
                         (bool success) => {
-                            Calretro.Game.Preferences.PreferencesManager.instance.isAv300c = success;
+                            PreferencesManager.instance.isAv300c = success;
                         });
                 }
             }

@@ -148,7 +148,7 @@ namespace Calretro.Game.UI
         /// 0.2 s. Deactivating first would cut the animation off. If that state is never reached,
         /// the loop keeps polling.
         /// </summary>
-        System.Collections.IEnumerator GunUIHideWait()
+        IEnumerator GunUIHideWait()
         {
             Animator anim = ammo.GetComponent<Animator>();
             anim.SetBool("show", false);

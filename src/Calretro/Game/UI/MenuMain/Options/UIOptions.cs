@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using Calretro.Game.Preferences;
 
 namespace Calretro.Game.UI.MenuMain.Options
 {
@@ -36,7 +37,7 @@ namespace Calretro.Game.UI.MenuMain.Options
         public void OnSwich()
         {
             // The flipped value is saved first and then used to update the view.
-            view = Game.Preferences.PreferencesManager.instance.isShadowLight = !Game.Preferences.PreferencesManager.instance.isShadowLight;
+            view = PreferencesManager.instance.isShadowLight = !PreferencesManager.instance.isShadowLight;
         }
         private bool view
         {
@@ -54,7 +55,7 @@ namespace Calretro.Game.UI.MenuMain.Options
         }
         public void Start()
         {
-            view = Game.Preferences.PreferencesManager.instance.isShadowLight;
+            view = PreferencesManager.instance.isShadowLight;
         }
     }
     /// <summary>
@@ -67,12 +68,12 @@ namespace Calretro.Game.UI.MenuMain.Options
         private GameObject showOff;
         private bool soundEnable
         {
-            get { return Game.Preferences.PreferencesManager.instance.soundsEnabled; }
+            get { return PreferencesManager.instance.soundsEnabled; }
             set
             {
                 showOn.SetActive(value);
                 showOff.SetActive(!value);
-                Game.Preferences.PreferencesManager.instance.soundsEnabled = value;
+                PreferencesManager.instance.soundsEnabled = value;
             }
         }
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using Calretro.Game.Preferences;
 
 namespace Calretro.Game.UI.MenuMain.Shop
 {
@@ -47,13 +48,13 @@ namespace Calretro.Game.UI.MenuMain.Shop
             get
             {
                 // Gun object names must be whole numbers; int.Parse throws on any other name.
-                return Game.Preferences.PreferencesManager.instance.gAttach == int.Parse(gun.name);
+                return PreferencesManager.instance.gAttach == int.Parse(gun.name);
             }
             set
             {
                 if (value)
                 {
-                    Game.Preferences.PreferencesManager.instance.gAttach = int.Parse(gun.name);
+                    PreferencesManager.instance.gAttach = int.Parse(gun.name);
                     ShowAttached();
                 }
                 else
@@ -63,7 +64,7 @@ namespace Calretro.Game.UI.MenuMain.Shop
                     if (attach)
                     {
                         // 0 means no gun is attached.
-                        Game.Preferences.PreferencesManager.instance.gAttach = 0;
+                        PreferencesManager.instance.gAttach = 0;
                     }
                     ShowDetached();
                 }
@@ -114,7 +115,7 @@ namespace Calretro.Game.UI.MenuMain.Shop
         /// </summary>
         public void BClick()
         {
-            Game.Preferences.PreferencesManager.instance.UnlockG(this);
+            PreferencesManager.instance.UnlockG(this);
             // The shop is four levels up from the row, one level less than from the attach button.
             transform.parent.parent.parent.parent.GetComponent<UIShop>().OnPricesRefresh();
 
@@ -132,13 +133,13 @@ namespace Calretro.Game.UI.MenuMain.Shop
         }
         public void OnCheckAttach()
         {
-            int a = Game.Preferences.PreferencesManager.instance.gAttach;
+            int a = PreferencesManager.instance.gAttach;
             int i = int.Parse(name);
             bAttach.attach = (a == i);
         }
         public void OnCheckPrices()
         {
-            if (Game.Preferences.PreferencesManager.instance.IsUnlockG(this))
+            if (PreferencesManager.instance.IsUnlockG(this))
             {
                 bBuy.gameObject.SetActive(false);
                 bAttach.active = true;
@@ -151,7 +152,7 @@ namespace Calretro.Game.UI.MenuMain.Shop
 
                 // The buy button shows only when the coins cover the price; an equal amount is
                 // enough.
-                if (price <= Game.Preferences.PreferencesManager.instance.coinsCount)
+                if (price <= PreferencesManager.instance.coinsCount)
                 {
                     bBuy.gameObject.SetActive(true);
                 }
@@ -205,15 +206,15 @@ namespace Calretro.Game.UI.MenuMain.Shop
 
         public void BClick()
         {
-            Game.Preferences.PreferencesManager.instance.UnlockI(this);
-            Game.Preferences.PreferencesManager.instance.iIncluded = capacity;
+            PreferencesManager.instance.UnlockI(this);
+            PreferencesManager.instance.iIncluded = capacity;
             transform.parent.parent.parent.parent.GetComponent<UIShop>().OnPricesRefresh();
             StartCoroutine(BuyShow());
         }
 
         public void OnCheckPrices()
         {
-            if (Game.Preferences.PreferencesManager.instance.IsUnlockI(this))
+            if (PreferencesManager.instance.IsUnlockI(this))
             {
                 // The controls are fetched here when missing, so the owned state can be shown even
                 // if this is called before Awake.
@@ -238,7 +239,7 @@ namespace Calretro.Game.UI.MenuMain.Shop
                     return;
                 }
 
-                if (price <= Game.Preferences.PreferencesManager.instance.coinsCount)
+                if (price <= PreferencesManager.instance.coinsCount)
                 {
                     bBuy.gameObject.SetActive(true);
                 }
@@ -287,7 +288,7 @@ namespace Calretro.Game.UI.MenuMain.Shop
 
         public void BHeatsinkClick()
         {
-            Game.Preferences.PreferencesManager.instance.UnlockHeatsink(this);
+            PreferencesManager.instance.UnlockHeatsink(this);
             transform.parent.parent.parent.parent.GetComponent<UIShop>().OnPricesRefresh();
             StartCoroutine(BuyShow());
             // The shop refresh above may already have updated this row; checking again makes sure
@@ -302,14 +303,14 @@ namespace Calretro.Game.UI.MenuMain.Shop
                 return;
             }
 
-            if (Game.Preferences.PreferencesManager.instance.isUnlockHeatsink)
+            if (PreferencesManager.instance.isUnlockHeatsink)
             {
                 bBuy.gameObject.SetActive(false);
                 gotIt.SetActive(true);
             }
             else
             {
-                if (price <= Game.Preferences.PreferencesManager.instance.coinsCount)
+                if (price <= PreferencesManager.instance.coinsCount)
                 {
                     bBuy.gameObject.SetActive(true);
                 }
