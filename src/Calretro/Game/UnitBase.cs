@@ -11,11 +11,6 @@ namespace Calretro.Game
 
         protected Transform cachedTransform;
 
-        public UnitBase()
-        {
-            
-        }
-
         public virtual void OnHit(Bullet.Type type = Bullet.Type.normal)
         {
             

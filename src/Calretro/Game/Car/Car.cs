@@ -202,7 +202,7 @@ namespace Calretro.Game.Car {
 
             int gunID = PreferencesManager.instance.gAttach;
             if(gunID > 0) {
-                guns.activeGun = PreferencesManager.instance.gAttach - 1;
+                guns.activeGun = gunID - 1;
 
                 int mA = guns.currentGun.maxAmmo;
                 mA += Mathf.RoundToInt(mA * PreferencesManager.instance.iIncluded);

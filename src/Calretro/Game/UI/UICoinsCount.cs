@@ -56,8 +56,7 @@ namespace Calretro.Game.UI
             {
                 WriteTxt();
                 int currentCount = PreferencesManager.instance.coinsCount;
-                int dq = currentCount - lastValue;
-                if (dq < 0) StartCoroutine(FallCoinsShow());
+                if (currentCount < lastValue) StartCoroutine(FallCoinsShow());
 
                 lastValue = currentCount;
             }

@@ -7,11 +7,6 @@ namespace Calretro.Game.UI
     /// </summary>
     public class UIPause : MonoBehaviour {
 
-        public UIPause()
-        {
-            
-        }
-
         void Start () {
 	
 	    }

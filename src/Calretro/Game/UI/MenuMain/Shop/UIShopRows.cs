@@ -133,9 +133,7 @@ namespace Calretro.Game.UI.MenuMain.Shop
         }
         public void OnCheckAttach()
         {
-            int a = PreferencesManager.instance.gAttach;
-            int i = int.Parse(name);
-            bAttach.attach = (a == i);
+            bAttach.attach = PreferencesManager.instance.gAttach == int.Parse(name);
         }
         public void OnCheckPrices()
         {

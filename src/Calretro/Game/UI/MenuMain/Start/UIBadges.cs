@@ -7,11 +7,6 @@ namespace Calretro.Game.UI.MenuMain.Start
 {
     public class UIBadges : MonoBehaviour {
 
-        public UIBadges()
-        {
-            
-        }
-
         public void OnShowA()
         {
             SocialCenterManager.instance.ShowAchievements();

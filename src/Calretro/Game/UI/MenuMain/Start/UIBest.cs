@@ -10,11 +10,6 @@ namespace Calretro.Game.UI.MenuMain.Start
 
         private Text bestCount;
 
-        public UIBest()
-        {
-           
-        }
-
         public void Awake()
         {
             bestCount = transform.FindChild("best_count").GetComponent<Text>();

@@ -9,11 +9,6 @@ namespace Calretro.Game.UI.MenuMain.Start
 
         public string levelName;
 
-        public UIHIghtScore()
-        {
-           
-        }
-
         public void OnShow()
         {
             SocialCenterManager.instance.ShowLeaderboard(SocialCenterManager.LeaderboardId(levelName));
