@@ -236,9 +236,9 @@ namespace Calretro.Game.Car {
             transform.FindChild("ColliderTop").gameObject.SetActive(false);
             transform.FindChild("ColliderBottom").gameObject.SetActive(false);
             transform.FindChild("Collider To Destroy").gameObject.SetActive(false);
-            transform.FindChild("WheelColliders").gameObject.SetActive(false);
+            transform.FindChild(WHEELS).gameObject.SetActive(false);
             if(hideCar) {
-                transform.FindChild("WheelTransform").gameObject.SetActive(false);
+                transform.FindChild(WHEELS_TRANSFORM).gameObject.SetActive(false);
             }
             if(guns) {
                 if(hideCar) {

@@ -7,7 +7,7 @@ namespace Calretro.Game.UI
 
         private RectTransform bar;
         private float time;
-        private Vector3 currentScale = new Vector3(1,1,1);
+        private Vector3 currentScale = Vector3.one;
 
         private float currentTime = -1;
         /// <summary>
